@@ -48,7 +48,7 @@ public class CrosspromotionInterstital : MonoBehaviour
                 GameObject crossPromotion = new GameObject();
                 crossPromotion.AddComponent<Crosspromotion>();
                 crossPromotion.name = "Crosspromotion";
-                crossPromotion.GetComponent<Crosspromotion>().promotionData = Resources.Load<CrosspromotionSettings>(Crosspromotion.offlinePromotionPath);
+                crossPromotion.GetComponent<Crosspromotion>().promotionData = Resources.Load<CrossPromotionSetup>(Crosspromotion.offlinePromotionPath);
 
                 if (crossPromotion.GetComponent<Crosspromotion>().promotionData == null)
                 {
