@@ -148,7 +148,7 @@ public class CrosspromotionOfferwall : MonoBehaviour
                 Previous.interactable = false;
                 Previous.GetComponent<Image>().color = Color.gray;
             }
-            else if (currentFeaturedIndex == numberOfApps - 1)
+            if (currentFeaturedIndex == numberOfApps - 1)
             {
                 Next.interactable = false;
                 Next.GetComponent<Image>().color = Color.gray;
@@ -175,7 +175,7 @@ public class CrosspromotionOfferwall : MonoBehaviour
                 Previous.interactable = true;
                 Previous.GetComponent<Image>().color = Color.white;
             }
-            else if (currentFeaturedIndex == numberOfApps - 1)
+            if (currentFeaturedIndex == numberOfApps - 1)
             {
                 Next.interactable = false;
                 Next.GetComponent<Image>().color = Color.gray;
