@@ -85,7 +85,7 @@ namespace UnityEngine
 
         public bool activeSelf { get; private set; } = true;
 
-        public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+        internal bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         /// <summary>
         /// The first active object in the scene with that name, or null.
