@@ -8,7 +8,7 @@ using UnityEngine.UI;
 [RequireComponent(typeof(CrosspromotionMenu))]
 public class CrosspromotionInterstital : MonoBehaviour
 {
-    private string referral = "&amp;referrer=utm_source=";
+    private string referral = "&referrer=utm_source=";
     string bundleID;
     private static CrosspromotionInterstital instance;
 
@@ -78,9 +78,9 @@ public class CrosspromotionInterstital : MonoBehaviour
         }
 
         // For example, bundle "com.a.b" gives
-        // "&amp;referrer=utm_source=com.a.b&amp;utm_medium=Interstital". Here utm_medium marks
+        // "&referrer=utm_source=com.a.b&utm_medium=Interstital". Here utm_medium marks
         // which screen the click came from.
-        this.referral = this.referral + Application.bundleIdentifier + "&amp;utm_medium=Interstital";
+        this.referral = this.referral + Application.bundleIdentifier + "&utm_medium=Interstital";
         cover.GetComponent<Button>().onClick.AddListener(OpenApp);
         exitButton.onClick.AddListener(ClosePromotionInterstital);
     }

@@ -66,7 +66,7 @@ public class CrosspromotionMoreGames : MonoBehaviour
         }
 
         // The offerwall is looked up as the child "CrossPromotionOfferwall" of CanvasPromotion.
-        if (GameObject.Find("CanvasPromotion").transform.FindChild("CrossPromotionOfferwall").gameObject != null)
+        if (GameObject.Find("CanvasPromotion") != null && GameObject.Find("CanvasPromotion").transform.FindChild("CrossPromotionOfferwall") != null)
         {
             offerwall = GameObject.Find("CanvasPromotion").transform.FindChild("CrossPromotionOfferwall").gameObject;
         }

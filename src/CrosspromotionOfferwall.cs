@@ -9,7 +9,7 @@ using UnityEngine.UI;
 [RequireComponent(typeof(CrosspromotionMenu))]
 public class CrosspromotionOfferwall : MonoBehaviour 
 {
-    private string referral = "&amp;referrer=utm_source=";
+    private string referral = "&referrer=utm_source=";
     [Header("Scroll Content")]
     public Transform ContentUp;
     public Transform ContentDown;
@@ -67,7 +67,7 @@ public class CrosspromotionOfferwall : MonoBehaviour
         {
             // The medium "OfferwallPromoApp" keeps clicks on the featured entry apart from row
             // entries, which use "Offerwall".
-            this.referral = this.referral + Application.bundleIdentifier + "&amp;utm_medium=OfferwallPromoApp";
+            this.referral = this.referral + Application.bundleIdentifier + "&utm_medium=OfferwallPromoApp";
             PromoApp.onClick.AddListener(OpenPromoApp);
 
             if (Crosspromotion.Instance.promotionData.Platform == CrossPromotionSetup.Platforms.Android)

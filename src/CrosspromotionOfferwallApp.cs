@@ -8,7 +8,7 @@ using UnityEngine.UI;
 [RequireComponent(typeof(Button))]
 public class CrosspromotionOfferwallApp : MonoBehaviour 
 {
-    private string referral = "&amp;referrer=utm_source=";
+    private string referral = "&referrer=utm_source=";
     public Text appName;
 
     string bundleID;
@@ -25,7 +25,7 @@ public class CrosspromotionOfferwallApp : MonoBehaviour
 
     void Awake()
     {
-        this.referral = this.referral + Application.bundleIdentifier + "&amp;utm_medium=Offerwall";
+        this.referral = this.referral + Application.bundleIdentifier + "&utm_medium=Offerwall";
         GetComponent<Button>().onClick.AddListener(OpenApp);
     }
 

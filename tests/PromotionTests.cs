@@ -30,8 +30,8 @@ public class PromotionTests
     }
 
     [Theory]
-    [InlineData(true, Platforms.Android, "https://play.google.com/store/apps/details?id=com.test.other&amp;referrer=utm_source=com.test.self&amp;utm_medium=Interstital")]
-    [InlineData(false, Platforms.Android, "market://details?id=com.test.other&amp;referrer=utm_source=com.test.self&amp;utm_medium=Interstital")]
+    [InlineData(true, Platforms.Android, "https://play.google.com/store/apps/details?id=com.test.other&referrer=utm_source=com.test.self&utm_medium=Interstital")]
+    [InlineData(false, Platforms.Android, "market://details?id=com.test.other&referrer=utm_source=com.test.self&utm_medium=Interstital")]
     [InlineData(false, Platforms.iOS, "")]
     public void InterstitialShowsAnotherAppAndOpensItsStorePage(bool editor, Platforms platform, string link)
     {
@@ -77,7 +77,7 @@ public class PromotionTests
         Assert.True(offerwall.Next.interactable);
 
         offerwall.PromoApp.onClick.Invoke();
-        Assert.Equal("market://details?id=com.test.b&amp;referrer=utm_source=com.test.self&amp;utm_medium=OfferwallPromoApp", opened.ToString().Trim());
+        Assert.Equal("market://details?id=com.test.b&referrer=utm_source=com.test.self&utm_medium=OfferwallPromoApp", opened.ToString().Trim());
         offerwall.ExitOfferwall.onClick.Invoke();
         Assert.False(offerwall.gameObject.activeSelf);
     }
@@ -89,7 +89,7 @@ public class PromotionTests
         offerwall.ShowPromotionOfferwall();
 
         offerwall.ContentDown.GetChild(1).GetComponent<Button>().onClick.Invoke();
-        Assert.Equal("market://details?id=com.test.c&amp;referrer=utm_source=com.test.self&amp;utm_medium=Offerwall", opened.ToString().Trim());
+        Assert.Equal("market://details?id=com.test.c&referrer=utm_source=com.test.self&utm_medium=Offerwall", opened.ToString().Trim());
     }
 
     [Fact]
