@@ -105,7 +105,7 @@ public class CrosspromotionOfferwall : MonoBehaviour
                 app.transform.SetParent(ContentUp);
                 app.transform.localScale = Vector3.one;
                 app.GetComponent<RectTransform>().localPosition = appPrefab.GetComponent<RectTransform>().localPosition;
-                app.GetComponent<RectTransform>().localRotation = Quaternion.Euler(0f, 0f, 0f);
+                app.GetComponent<RectTransform>().localRotation = Quaternion.identity;
                 app.name = apps[i].appName;
                 app.transform.FindChild("Icon").GetComponent<RawImage>().texture = apps[i].appIcon;
                 app.GetComponent<CrosspromotionOfferwallApp>().bundle = apps[i].appBundle;
@@ -118,7 +118,7 @@ public class CrosspromotionOfferwall : MonoBehaviour
                 app.transform.SetParent(ContentDown);
                 app.transform.localScale = Vector3.one;
                 app.GetComponent<RectTransform>().localPosition = appPrefab.GetComponent<RectTransform>().localPosition;
-                app.GetComponent<RectTransform>().localRotation = Quaternion.Euler(0f, 0f, 0f);
+                app.GetComponent<RectTransform>().localRotation = Quaternion.identity;
                 // Second-row entries continue from where the first row ends in the list.
                 app.name = apps[firstRowNumberOfApps + i].appName;
                 app.transform.FindChild("Icon").GetComponent<RawImage>().texture = apps[firstRowNumberOfApps + i].appIcon;

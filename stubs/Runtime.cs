@@ -113,23 +113,7 @@ namespace UnityEngine
         public float z;
         public float w;
 
-        /// <summary>
-        /// The rotation that turns z degrees about the z axis, then x about x, then y about y.
-        /// </summary>
-        public static Quaternion Euler(float x, float y, float z)
-        {
-            double half = Math.PI / 360.0;
-            double sx = Math.Sin(x * half), cx = Math.Cos(x * half);
-            double sy = Math.Sin(y * half), cy = Math.Cos(y * half);
-            double sz = Math.Sin(z * half), cz = Math.Cos(z * half);
-            return new Quaternion
-            {
-                x = (float)(sx * cy * cz + cx * sy * sz),
-                y = (float)(cx * sy * cz - sx * cy * sz),
-                z = (float)(cx * cy * sz - sx * sy * cz),
-                w = (float)(cx * cy * cz + sx * sy * sz),
-            };
-        }
+        public static Quaternion identity => new Quaternion { w = 1f };
     }
 
     public struct Color
